@@ -1,5 +1,8 @@
 using UnityEngine;
 
+// Declared for the scripts that say "using Singleton;".
+namespace Singleton { }
+
 public class Singleton<T>: MonoBehaviour where T : MonoBehaviour
 {
     private static T instance;
