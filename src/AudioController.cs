@@ -29,6 +29,7 @@ public class AudioController : Singleton<AudioController> {
     }
 
     public void PlayButtonSound () {
+        audio_source_ui.Play ();
     }
 
     public void PlayArrowStuckedSound () {
