@@ -174,7 +174,7 @@ public class GameController : Singleton<GameController> {
         PlayerPrefs.SetInt ("HighDist", 0);
         PlayerPrefs.SetInt ("UpgradeForce", 0);
         PlayerPrefs.SetInt ("UpgradeAiming", 0);
-        PlayerPrefs.SetInt ("OfflineEarnings", 0);
+        PlayerPrefs.SetInt ("UpgradeEarnings", 0);
         PlayerPrefs.SetString ("LastLaunchAppTime", "0");
         PlayerPrefs.SetInt ("Tutorial_launch", 3);
         PlayerPrefs.SetInt ("Tutorial_control", 3);

@@ -67,9 +67,7 @@ public class OfflineEarning : Singleton<OfflineEarning>
 
     public int GetEarnedScore()
     {
-        // Reads "OfflineEarnings", while UIController saves the earnings level under
-        // "UpgradeEarnings".
-        int cur_ind_upgrade = PlayerPrefs.GetInt("OfflineEarnings", 0);
+        int cur_ind_upgrade = PlayerPrefs.GetInt("UpgradeEarnings", 0);
         
         UpgradeEarnings next_upgrade = UpgradesDatabase.Instance.upgrades_earnings[cur_ind_upgrade];
 
