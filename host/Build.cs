@@ -24,8 +24,6 @@ static class Build {
         return g;
     }
 
-    public static T Add<T> (this GameObject g) where T : Component, new () => g.AddComponent<T> ();
-
     /// <summary>Sets a serialized field, private or public, as the inspector does.</summary>
     public static T Set<T> (this T target, string field, object value) {
         FieldInfo info = target.GetType ().GetField (field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -35,13 +33,13 @@ static class Build {
     }
 
     public static Text Text (string name, Transform parent, string text = "") {
-        Text t = Obj (name, parent).Add<Text> ();
+        Text t = Obj (name, parent).AddComponent<Text> ();
         t.text = text;
         return t;
     }
 
     public static Image Image (string name, Transform parent, bool active = true) {
-        Image image = Obj (name, parent, active).Add<Image> ();
+        Image image = Obj (name, parent, active).AddComponent<Image> ();
         image.sprite = Blank (name);
         return image;
     }
@@ -49,8 +47,8 @@ static class Build {
     /// <summary>A button whose click calls the handlers wired to it, and plays the click sound.</summary>
     public static Button Button (string name, Transform parent, params Action [] handlers) {
         GameObject g = Obj (name, parent);
-        g.Add<Image> ();
-        Button b = g.Add<Button> ();
+        g.AddComponent<Image> ();
+        Button b = g.AddComponent<Button> ();
         foreach (Action handler in handlers) b.onClick.AddListener (handler);
         b.onClick.AddListener (() => AudioController.Instance.PlayButtonSound ());
         return b;
@@ -68,7 +66,7 @@ static class Build {
 
     public static GameObject Prefab (string name) {
         GameObject g = Engine.Asset (name);
-        g.Add<SpriteRenderer> ().sprite = Blank (name);
+        g.AddComponent<SpriteRenderer> ().sprite = Blank (name);
         return g;
     }
 }

@@ -23,12 +23,12 @@ static class Scenes {
     /// <summary>The splash, and the objects that last the whole session.</summary>
     static void Logo () {
         GameObject logo = Obj ("Logo");
-        logo.Add<SpriteRenderer> ().sprite = Blank ("logo");
-        logo.Add<LogoMenu> ();
-        Obj ("BgLogo").Add<SpriteRenderer> ().sprite = Blank ("bg_logo");
+        logo.AddComponent<SpriteRenderer> ().sprite = Blank ("logo");
+        logo.AddComponent<LogoMenu> ();
+        Obj ("BgLogo").AddComponent<SpriteRenderer> ().sprite = Blank ("bg_logo");
 
         int [] costs = { 0, 20, 50 };
-        Obj ("UpgradesDatabase").Add<UpgradesDatabase> ()
+        Obj ("UpgradesDatabase").AddComponent<UpgradesDatabase> ()
             .Set ("upgrades_force", Table<UpgradeForce> ("force", 3, (u, i) => {
                 u.cost = costs [i];
                 u.force = 500 + 150 * i;
@@ -42,22 +42,22 @@ static class Scenes {
                 u.cost = costs [i];
                 u.score_per_hour = 10 << i;
             }));
-        Obj ("OfflineEarning").Add<OfflineEarning> ();
-        Obj ("AdsController").Add<AdsController> ();
+        Obj ("OfflineEarning").AddComponent<OfflineEarning> ();
+        Obj ("AdsController").AddComponent<AdsController> ();
     }
 
     /// <summary>The UI sound and the launch and stuck sounds, each a source of its own.</summary>
     static void Audio () {
         GameObject g = Obj ("AudioController");
-        g.Add<AudioController> ()
-            .Set ("audio_source_ui", Obj ("Ui", g.transform).Add<AudioSource> ())
-            .Set ("audio_source_arrow_launch", Obj ("Launch", g.transform).Add<AudioSource> ())
-            .Set ("audio_source_arrow_stucked", Obj ("Stuck", g.transform).Add<AudioSource> ());
+        g.AddComponent<AudioController> ()
+            .Set ("audio_source_ui", Obj ("Ui", g.transform).AddComponent<AudioSource> ())
+            .Set ("audio_source_arrow_launch", Obj ("Launch", g.transform).AddComponent<AudioSource> ())
+            .Set ("audio_source_arrow_stucked", Obj ("Stuck", g.transform).AddComponent<AudioSource> ());
     }
 
     static void MainMenu () {
         Audio ();
-        MainMenuController menu = Obj ("MainMenuController").Add<MainMenuController> ();
+        MainMenuController menu = Obj ("MainMenuController").AddComponent<MainMenuController> ();
         Transform canvas = Obj ("Canvas").transform;
         Button ("ButtonPlay", canvas, menu.StartGame);
 
@@ -77,50 +77,50 @@ static class Scenes {
 
     static void Game () {
         Audio ();
-        Obj ("FPSCounter").Add<FPSCounter> ();
-        Obj ("PlayerControl").Add<PlayerControl> ();
+        Obj ("FPSCounter").AddComponent<FPSCounter> ();
+        Obj ("PlayerControl").AddComponent<PlayerControl> ();
 
         Sprite [] icons = { Blank ("icon0"), Blank ("icon1"), Blank ("icon2") };
         ArrowData [] arrows = Table<ArrowData> ("arrow", 3, (a, i) => {
             a.icon = icons [i];
             a.weapon = Prefab ("Weapon" + i);
         });
-        Obj ("ArrowDatabase").Add<ArrowDatabase> ().Set ("arrow_data", arrows);
+        Obj ("ArrowDatabase").AddComponent<ArrowDatabase> ().Set ("arrow_data", arrows);
 
         // The bow holds the swaying arrow root, which holds the arrow: its model, then its weapon.
         GameObject bow = Obj ("Bow", new Vector3 (0, 1.5f, 0));
-        bow.Add<SpriteRenderer> ().sprite = Blank ("bow");
+        bow.AddComponent<SpriteRenderer> ().sprite = Blank ("bow");
         Transform root = Obj ("ArrowRoot", bow.transform).transform;
         GameObject arrow = Obj ("Arrow", root);
-        arrow.Add<Rigidbody> ();
-        arrow.Add<BoxCollider> ().size = new Vector3 (0.2f, 0.2f, 0.2f);
-        Obj ("Model", arrow.transform).Add<SpriteRenderer> ().sprite = Blank ("arrow");
-        Obj ("Weapon", arrow.transform).Add<SpriteRenderer> ();
-        BowLauncher launcher = bow.Add<BowLauncher> ()
-            .Set ("arrow", arrow.Add<Arrow> ()).Set ("arrow_pos", arrow.transform).Set ("arrow_root", root)
+        arrow.AddComponent<Rigidbody> ();
+        arrow.AddComponent<BoxCollider> ().size = new Vector3 (0.2f, 0.2f, 0.2f);
+        Obj ("Model", arrow.transform).AddComponent<SpriteRenderer> ().sprite = Blank ("arrow");
+        Obj ("Weapon", arrow.transform).AddComponent<SpriteRenderer> ();
+        BowLauncher launcher = bow.AddComponent<BowLauncher> ()
+            .Set ("arrow", arrow.AddComponent<Arrow> ()).Set ("arrow_pos", arrow.transform).Set ("arrow_root", root)
             .Set ("force_range", 0.5f);
 
         GameObject cam = Obj ("Main Camera", new Vector3 (0, 3, -5));
-        cam.Add<Camera> ();
-        cam.Add<CameraFollow> ().Set ("follow_speed", 0.1f).Set ("init_offs", new Vector3 (0, 1.5f, -5))
+        cam.AddComponent<Camera> ();
+        cam.AddComponent<CameraFollow> ().Set ("follow_speed", 0.1f).Set ("init_offs", new Vector3 (0, 1.5f, -5))
             .Set ("back_limit", Obj ("BackLimit", new Vector3 (0, 0, -10)).transform);
 
-        Obj ("Ground", new Vector3 (0, -0.5f, 50)).Add<BoxCollider> ().size = new Vector3 (40, 1, 120);
+        Obj ("Ground", new Vector3 (0, -0.5f, 50)).AddComponent<BoxCollider> ().size = new Vector3 (40, 1, 120);
         // Each target stands on the ground, farther and taller than the one before.
         foreach (TargetData.TargetType type in new [] { TargetData.TargetType.Low, TargetData.TargetType.Avg, TargetData.TargetType.High }) {
             int i = (int) type;
             GameObject target = Obj ("Target" + type, new Vector3 (0, 0, 4 + 3 * i));
-            target.Add<Target> ().Set ("data", Data<TargetData> ("target" + type, d => {
+            target.AddComponent<Target> ().Set ("data", Data<TargetData> ("target" + type, d => {
                 d.type = type;
                 d.sprite = Blank ("target" + type);
             }));
             GameObject board = Obj ("Board", new Vector3 (0, 0.5f + 0.5f * i, 0), target.transform);
-            board.Add<SpriteRenderer> ();
-            board.Add<BoxCollider> ().size = new Vector3 (1.5f, 1 + i, 0.2f);
+            board.AddComponent<SpriteRenderer> ();
+            board.AddComponent<BoxCollider> ().size = new Vector3 (1.5f, 1 + i, 0.2f);
         }
 
         int [] distances = { 3, 5, 9 };
-        GameController controller = Obj ("GameController").Add<GameController> ()
+        GameController controller = Obj ("GameController").AddComponent<GameController> ()
             .Set ("max_levels", 3)
             .Set ("level_data", Table<LevelData> ("level", 3, (l, i) => {
                 l.target_distance = distances [i];
@@ -128,8 +128,8 @@ static class Scenes {
             }))
             .Set ("launcher", launcher).Set ("score_effect", Prefab ("ScoreEffect"));
 
-        GameMenuController menu = Obj ("GameMenuController").Add<GameMenuController> ();
-        UIController ui = Obj ("UIController").Add<UIController> ();
+        GameMenuController menu = Obj ("GameMenuController").AddComponent<GameMenuController> ();
+        UIController ui = Obj ("UIController").AddComponent<UIController> ();
         Transform canvas = Obj ("Canvas").transform;
 
         Transform game = Obj ("Game", canvas).transform;
