@@ -13,9 +13,8 @@ namespace UnityEngine {
         public void AddForce (Vector3 f) => force += f;
     }
 
+    /// <summary>Every box acts as a trigger.</summary>
     public class Collider : Component {
-        public bool isTrigger;
-
         internal virtual bool Overlaps (Collider other) => false;
     }
 
@@ -32,7 +31,7 @@ namespace UnityEngine {
     }
 
     public class Camera : Component {
-        public float fieldOfView = 60f;
+        const float field_of_view = 60f;
 
         public static Camera main {
             get {
@@ -48,7 +47,7 @@ namespace UnityEngine {
         public Vector3 WorldToScreenPoint (Vector3 p) {
             Vector3 local = Quaternion.Inverse (transform.rotation) * (p - transform.position);
             float depth = Math.Max (local.z, 0.01f);
-            float f = Screen.height / 2f / (float) Math.Tan (fieldOfView * Math.PI / 360);
+            float f = Screen.height / 2f / (float) Math.Tan (field_of_view * Math.PI / 360);
             return new Vector3 (Screen.width / 2f + local.x / depth * f, Screen.height / 2f + local.y / depth * f, local.z);
         }
     }
