@@ -30,7 +30,7 @@ public class MenuTests {
 
     [Fact]
     public void OfflineEarningsCreditTheHoursAwayAtTheEarningsLevelOncePerRun () {
-        string prefs = "int TotalScore 5\nint UpgradeEarnings 1\nstring LastLaunchAppTime " + Seconds (2 * 36_000_000_000L) + "\n";
+        string prefs = "int TotalScore 5\nint UpgradeEarnings 1\nstring LastLaunchAppTime " + TicksAgo (2 * 36_000_000_000L) + "\n";
         var (output, saved) = Run ("wait 6.6\nshow\nclick Canvas/Earnings/Frame/ButtonClose\nclick Canvas/ButtonPlay\n" +
             "click Canvas/Game/ButtonPause\nclick Canvas/Pause/ButtonMenu\nwait 1\nshow\n", prefs);
         string [] s = Screens (output);

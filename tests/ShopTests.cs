@@ -22,7 +22,7 @@ public class ShopTests {
         Assert.Contains ("Bow/ArrowRoot/Arrow/Weapon1(Clone)", s [1]);
         Assert.DoesNotContain ("Weapon0", s [1]);
         Assert.DoesNotContain ("Canvas/Shop", s [2]);
-        Assert.Contains ("angles (5.00, 0.00, 0.00)", Line (s [2], "Bow").Replace ("355.00", "5.00"));
+        Assert.Contains ("angles (355.00, 0.00, 0.00)", Line (s [2], "Bow"));
         Assert.Equal ("1", prefs ["PickedArrow"]);
     }
 

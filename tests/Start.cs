@@ -37,5 +37,5 @@ static class Start {
     public static string Line (string screen, string path) =>
         screen.Split ('\n').FirstOrDefault (l => l.StartsWith (path + ": ")) ?? "";
 
-    public static string Seconds (long ticks_ago) => (DateTime.Now.Ticks - ticks_ago).ToString ();
+    public static string TicksAgo (long ticks) => (DateTime.Now.Ticks - ticks).ToString ();
 }
