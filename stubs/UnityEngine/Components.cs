@@ -33,15 +33,7 @@ namespace UnityEngine {
     public class Camera : Component {
         const float field_of_view = 60f;
 
-        public static Camera main {
-            get {
-                foreach (GameObject g in Engine.Active ()) {
-                    Camera c = g.GetComponent<Camera> ();
-                    if (c != null) return c;
-                }
-                return null;
-            }
-        }
+        public static Camera main => (Camera) FindObjectOfType (typeof (Camera));
 
         /// <summary>A plain perspective projection; z is the depth in front of the camera.</summary>
         public Vector3 WorldToScreenPoint (Vector3 p) {
