@@ -70,9 +70,9 @@ public class BowLauncher : MonoBehaviour {
     public void InitArrow (GameObject _ar) {
         // The swap happens only when the arrow already has a second child, which is taken to be
         // the current weapon model. The new model is placed last to take that slot.
-        if (arrow.transform.transform.childCount > 1) {
-            Destroy (arrow.transform.transform.GetChild (1).gameObject);
-            GameObject weapon = Instantiate (_ar, arrow.transform.transform);
+        if (arrow.transform.childCount > 1) {
+            Destroy (arrow.transform.GetChild (1).gameObject);
+            GameObject weapon = Instantiate (_ar, arrow.transform);
             weapon.transform.localPosition = Vector3.zero;
             weapon.transform.SetAsLastSibling();
         }
