@@ -76,7 +76,6 @@ public class UIController : Singleton<UIController>
             {
                 item.GetComponent<Button>().interactable = false;
 
-                int this_lvl = i + 1;
                 item.Find("Level").GetComponent<Text>().text = "Level " + (i + 1);
 
                 bg_color = unavail_color;
@@ -240,8 +239,6 @@ public class UIController : Singleton<UIController>
     private void UpdateWeaponPanel()
     {
         Transform bg = panel_new_weapon.Find("Frame").Find("Weapon").Find("Bg").Find("Effect");
-        Transform icon = panel_new_weapon.Find("Frame").Find("Weapon").Find("Icon_weapon");
-        
         bg.Rotate(0, 0, 45 * Time.deltaTime);
     }
 
@@ -252,15 +249,11 @@ public class UIController : Singleton<UIController>
 
         int total_upgrades = UpgradesDatabase.Instance.upgrades_force.Length;
 
-        Text txt_lvl = upgrade_force_button.transform.Find("Lvl").GetComponent<Text>();
-        Text txt_cost = upgrade_force_button.transform.Find("Cost").GetComponent<Text>();
-
         // prepare new data
         UpgradeForce next_upgrade = null;
 
         string txt_lvl_val = string.Empty;
         string txt_cost_val = string.Empty;
-        string cost_val = string.Empty;
         bool is_interactable = true;
 
         // The last index is the cap: at that point the button shows "max" and is disabled.
@@ -286,7 +279,7 @@ public class UIController : Singleton<UIController>
 
         // update info
         upgrade_force_button.transform.Find("Lvl").GetComponent<Text>().text = txt_lvl_val;
-        upgrade_force_button.transform.Find("Cost").GetComponent<Text>().text = "" + txt_cost_val;
+        upgrade_force_button.transform.Find("Cost").GetComponent<Text>().text = txt_cost_val;
 
         upgrade_force_button.interactable = is_interactable;
     }
@@ -315,15 +308,11 @@ public class UIController : Singleton<UIController>
 
         int total_upgrades = UpgradesDatabase.Instance.upgrades_aiming.Length;
 
-        Text txt_lvl = upgrade_aiming_button.transform.Find("Lvl").GetComponent<Text>();
-        Text txt_cost = upgrade_aiming_button.transform.Find("Cost").GetComponent<Text>();
-
         // prepare new data
         UpgradeAiming next_upgrade = null;
 
         string txt_lvl_val = string.Empty;
         string txt_cost_val = string.Empty;
-        string cost_val = string.Empty;
         bool is_interactable = true;
 
         if (cur_ind_upgrade < total_upgrades - 1)
@@ -346,7 +335,7 @@ public class UIController : Singleton<UIController>
 
         // update info
         upgrade_aiming_button.transform.Find("Lvl").GetComponent<Text>().text = txt_lvl_val;
-        upgrade_aiming_button.transform.Find("Cost").GetComponent<Text>().text = "" + txt_cost_val;
+        upgrade_aiming_button.transform.Find("Cost").GetComponent<Text>().text = txt_cost_val;
 
         upgrade_aiming_button.interactable = is_interactable;
     }
@@ -373,15 +362,11 @@ public class UIController : Singleton<UIController>
 
         int total_upgrades = UpgradesDatabase.Instance.upgrades_earnings.Length;
 
-        Text txt_lvl = upgrade_earnings_button.transform.Find("Lvl").GetComponent<Text>();
-        Text txt_cost = upgrade_earnings_button.transform.Find("Cost").GetComponent<Text>();
-
         // prepare new data
         UpgradeEarnings next_upgrade = null;
 
         string txt_lvl_val = string.Empty;
         string txt_cost_val = string.Empty;
-        string cost_val = string.Empty;
         bool is_interactable = true;
 
         if (cur_ind_upgrade < total_upgrades - 1)
@@ -404,7 +389,7 @@ public class UIController : Singleton<UIController>
 
         // update info
         upgrade_earnings_button.transform.Find("Lvl").GetComponent<Text>().text = txt_lvl_val;
-        upgrade_earnings_button.transform.Find("Cost").GetComponent<Text>().text = "" + txt_cost_val;
+        upgrade_earnings_button.transform.Find("Cost").GetComponent<Text>().text = txt_cost_val;
 
         upgrade_earnings_button.interactable = is_interactable;
     }
