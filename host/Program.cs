@@ -43,7 +43,7 @@ static class Program {
                 break;
             case "move":
                 Input.mouse_delta = new Vector2 (Number (words [1]), Number (words [2]));
-                Input.mousePosition += (Vector3) Input.mouse_delta;
+                Input.mousePosition += Input.mouse_delta;
                 Engine.Frame ();
                 Input.mouse_delta = new Vector2 (0, 0);
                 break;

@@ -29,16 +29,16 @@ static class Scenes {
 
         int [] costs = { 0, 20, 50 };
         Obj ("UpgradesDatabase").AddComponent<UpgradesDatabase> ()
-            .Set ("upgrades_force", Table<UpgradeForce> ("force", 3, (u, i) => {
+            .Set ("upgrades_force", Table<UpgradeForce> ("force", costs.Length, (u, i) => {
                 u.cost = costs [i];
                 u.force = 500 + 150 * i;
             }))
-            .Set ("upgrades_aiming", Table<UpgradeAiming> ("aiming", 3, (u, i) => {
+            .Set ("upgrades_aiming", Table<UpgradeAiming> ("aiming", costs.Length, (u, i) => {
                 u.cost = costs [i];
                 u.rotate_range = 3 - i;
                 u.rotate_speed = 2 - 0.5f * i;
             }))
-            .Set ("upgrades_earnings", Table<UpgradeEarnings> ("earnings", 3, (u, i) => {
+            .Set ("upgrades_earnings", Table<UpgradeEarnings> ("earnings", costs.Length, (u, i) => {
                 u.cost = costs [i];
                 u.score_per_hour = 10 << i;
             }));
@@ -81,7 +81,7 @@ static class Scenes {
         Obj ("PlayerControl").AddComponent<PlayerControl> ();
 
         Sprite [] icons = { Blank ("icon0"), Blank ("icon1"), Blank ("icon2") };
-        ArrowData [] arrows = Table<ArrowData> ("arrow", 3, (a, i) => {
+        ArrowData [] arrows = Table<ArrowData> ("arrow", icons.Length, (a, i) => {
             a.icon = icons [i];
             a.weapon = Prefab ("Weapon" + i);
         });
@@ -121,8 +121,8 @@ static class Scenes {
 
         int [] distances = { 3, 5, 9 };
         GameController controller = Obj ("GameController").AddComponent<GameController> ()
-            .Set ("max_levels", 3)
-            .Set ("level_data", Table<LevelData> ("level", 3, (l, i) => {
+            .Set ("max_levels", distances.Length)
+            .Set ("level_data", Table<LevelData> ("level", distances.Length, (l, i) => {
                 l.target_distance = distances [i];
                 l.given_arrow_data = arrows [i];
             }))
